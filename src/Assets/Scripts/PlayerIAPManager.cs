@@ -13,6 +13,7 @@ public class PlayerIAPManager : MonoBehaviour, IStoreListener
     void Start()
     {
         player = GameObject.Find("EventSystem").GetComponent<Player>();
+        UnityPurchasing.Initialize(this, ConfigurationBuilder.Instance(StandardPurchasingModule.Instance()));
     }
 
 

@@ -292,7 +292,7 @@ public class FCPanel : MonoBehaviour
 					// If we have chosen Match 3 Symbol Prize Panel Type we have to push onto the existing list of Generated Symbols the same thing over again
 					// Why?  Because we are looking for duplictes and need non winning symbols to also be filled with something.  Remember, winning symbols are
 					// those that match prizes, but the symbol needs to be filled with something when we're looking for duplicates.
-					if(PanelPanelType == PanelType.Match3SymbolPrize)
+					if(PanelPanelType == PanelType.Match3 || PanelPanelType == PanelType.Match3SymbolPrize)
 					{
 						generatedSymbols.AddRange(PossibleSymbols);		// add again into generatedSymbols
 						generatedSymbols.AddRange(PossibleSymbols);
