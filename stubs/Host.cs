@@ -21,7 +21,7 @@ namespace UnityEngine
             Time.time += FrameTime;
             Time.frameCount++;
             for (var pending = Unstarted(); pending.Any(); pending = Unstarted())
-                foreach (var b in pending.Where(b => !b.started))
+                foreach (var b in pending.Where(b => !b.started && b.gameObject.live))
                 {
                     b.started = true;
                     b.Call("Start");

@@ -107,6 +107,10 @@ public class RuleTests : Game
                 Assert.Equal(card.GetBasePrize(), panels.Sum(p => Field<int>(p, "prize")));
                 Assert.Equal(card.GetPrize(), card.GetBasePrize() + bonuses.Sum(b => Field<int>(b, "prize")));
             }
+        Player.LoadCard("Cards/luckycoins", true, 1234, 0);
+        Assert.Equal("1234", Texts(Field<Transform>(Player.ActiveCard.GetComponentInChildren<FCBonusPanel>(), "symbolContainer")).Single());
+        Player.LoadCard("Cards/luckycharms", true, 0, 77);
+        Assert.Equal("77", Texts(Field<Transform>(Player.ActiveCard.GetComponentInChildren<FCBonusPanel>(), "symbolContainer")).Single());
         var expected = Enum.GetNames<FCPanel.PanelType>().Concat(new[] { "YesOrNo", "Multiplier", "TreasureHunt", "ExactSum" })
             .SelectMany(t => new[] { t + " True", t + " False" });
         Assert.Empty(expected.Except(seen));
