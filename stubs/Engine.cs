@@ -40,7 +40,7 @@ namespace UnityEngine
         public bool activeSelf { get; internal set; } = true;
         public bool activeInHierarchy => activeSelf && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
-        public GameObject(string name = "GameObject")
+        internal GameObject(string name)
         {
             this.name = name;
             SetTransform(new Transform());

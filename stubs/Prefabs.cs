@@ -56,9 +56,18 @@ namespace UnityEngine
         {
             var o = type.GetConstructor(Type.EmptyTypes) != null ? Activator.CreateInstance(type) : RuntimeHelpers.GetUninitializedObject(type);
             foreach (var f in Serialized(type))
-                if (f.GetValue(o) == null && (f.FieldType.IsArray || f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>)))
-                    f.SetValue(o, f.FieldType.IsArray ? Array.CreateInstance(f.FieldType.GetElementType(), 0) : Activator.CreateInstance(f.FieldType));
+                if (f.GetValue(o) == null && IsList(f.FieldType)) f.SetValue(o, NewList(f.FieldType, new List<object>()));
             return o;
+        }
+
+        static bool IsList(Type t) => t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>);
+
+        static IList NewList(Type t, List<object> items)
+        {
+            var list = t.IsArray ? Array.CreateInstance(t.GetElementType(), items.Count) : (IList)Activator.CreateInstance(t);
+            for (int i = 0; i < items.Count; i++)
+                if (t.IsArray) list[i] = items[i]; else list.Add(items[i]);
+            return list;
         }
 
         // A prefab: one object, "/" its root. A scene: a list of roots, its paths starting at a root's name.
@@ -66,7 +75,7 @@ namespace UnityEngine
         {
             var todo = new List<(Component, JsonElement)>();
             var root = Build(JsonDocument.Parse(json).RootElement, null, true, todo, name);
-            Fill(todo, path => path == "/" ? root : root.transform.Find(path.Substring(1)).gameObject);
+            todo.ForEach(c => SetFields(c.Item1, c.Item2, path => path == "/" ? root : root.transform.Find(path.Substring(1)).gameObject));
             return root;
         }
 
@@ -75,12 +84,12 @@ namespace UnityEngine
             var todo = new List<(Component, JsonElement)>();
             var roots = JsonDocument.Parse(json).RootElement.EnumerateArray().Select(e => Build(e, null, false, todo, null)).ToList();
             GameObject.roots.AddRange(roots.Select(r => r.transform));
-            Fill(todo, path =>
+            todo.ForEach(c => SetFields(c.Item1, c.Item2, path =>
             {
                 var parts = path.Substring(1).Split('/', 2);
                 var root = roots.First(r => r.name == parts[0]);
                 return parts.Length == 1 ? root : root.transform.Find(parts[1]).gameObject;
-            });
+            }));
             roots.ForEach(GameObject.Refresh);
         }
 
@@ -100,14 +109,14 @@ namespace UnityEngine
             return go;
         }
 
-        static void Fill(List<(Component, JsonElement)> todo, Func<string, GameObject> find)
+        // Sets the serialized fields that a JSON object names (a component entry's "type" aside).
+        static void SetFields(object o, JsonElement json, Func<string, GameObject> find)
         {
-            foreach (var (component, json) in todo)
-                foreach (var p in json.EnumerateObject().Where(p => p.Name != "type"))
-                {
-                    var f = Serialized(component.GetType()).First(x => x.Name == p.Name);
-                    f.SetValue(component, Value(p.Value, f.FieldType, find));
-                }
+            foreach (var p in json.EnumerateObject().Where(p => p.Name != "type"))
+            {
+                var f = Serialized(o.GetType()).First(x => x.Name == p.Name);
+                f.SetValue(o, Value(p.Value, f.FieldType, find));
+            }
         }
 
         static object Value(JsonElement j, Type t, Func<string, GameObject> find)
@@ -137,21 +146,13 @@ namespace UnityEngine
                 }
                 return e;
             }
-            if (t.IsArray || t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>))
+            if (IsList(t))
             {
                 var type = t.IsArray ? t.GetElementType() : t.GetGenericArguments()[0];
-                var items = j.EnumerateArray().Select(x => Value(x, type, find)).ToList();
-                var list = t.IsArray ? Array.CreateInstance(type, items.Count) : (IList)Activator.CreateInstance(t);
-                for (int i = 0; i < items.Count; i++)
-                    if (t.IsArray) list[i] = items[i]; else list.Add(items[i]);
-                return list;
+                return NewList(t, j.EnumerateArray().Select(x => Value(x, type, find)).ToList());
             }
             var o = Create(t);
-            foreach (var p in j.EnumerateObject())
-            {
-                var f = Serialized(t).First(x => x.Name == p.Name);
-                f.SetValue(o, Value(p.Value, f.FieldType, find));
-            }
+            SetFields(o, j, find);
             return o;
         }
 
@@ -186,13 +187,7 @@ namespace UnityEngine
             if (value == null || value is string || value.GetType().IsValueType) return value;
             if (value is Object o) return map.TryGetValue(o, out var clone) ? clone : o;
             var t = value.GetType();
-            if (value is IList list)
-            {
-                var copy = t.IsArray ? Array.CreateInstance(t.GetElementType(), list.Count) : (IList)Activator.CreateInstance(t);
-                for (int i = 0; i < list.Count; i++)
-                    if (t.IsArray) copy[i] = Copy(list[i], map); else copy.Add(Copy(list[i], map));
-                return copy;
-            }
+            if (value is IList list) return NewList(t, list.Cast<object>().Select(x => Copy(x, map)).ToList());
             var result = Create(t);
             foreach (var f in Serialized(t)) f.SetValue(result, Copy(f.GetValue(value), map));
             return result;
