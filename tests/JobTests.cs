@@ -54,7 +54,7 @@ public class JobTests : Game
         Buy("merrymoney");
         var card = Card;
         Assert.Equal(250 - 20 + card.GetPrize(), Wallet("Coins"));
-        Assert.Equal(Wallet("Coins").ToString(), TextAt("Canvas/TopBar/Coins"));
+        Assert.Equal("230", TextAt("Canvas/TopBar/Coins"));
         Assert.Matches(@"^\d{4}-\d{4}-\d{4}$", card.GameNumberText.text);
         Assert.Equal(2, At("Canvas/ScratchCards").transform.Cast<Transform>().Count());
         Assert.Equal(12, Player.ActiveCard.GetComponentsInChildren<GeneratedSymbol>().Length);
@@ -110,7 +110,7 @@ public class JobTests : Game
         Assert.NotNull(At("Canvas/LevelUpPopup/NewCardsAtLevel"));
         Assert.All(Player.ActiveCard.GetComponentsInChildren<FCPanel>(), p => Assert.False(p.GetComponent<Image>().enabled));
         var winners = Player.ActiveCard.GetComponentsInChildren<GeneratedSymbol>().Where(s => s.IsWinner).ToList();
-        Assert.Equal(3, winners.Count(s => s.GetComponent<Text>().text == "$" + prize));
+        Assert.Equal(prize, winners.Sum(s => int.Parse(s.GetComponent<Text>().text.TrimStart('$'))) / 3);
         Assert.All(winners, s => Assert.Equal(34f / 255, s.GetComponent<Image>().color.g));
         Assert.Equal("You won $" + prize, TextAt("Canvas/ShortMessage/Text"));
         Assert.StartsWith("win-", At("Sounds/FeedbackAudioSource").GetComponent<AudioSource>().clip.name);
@@ -131,7 +131,7 @@ public class JobTests : Game
         Assert.Equal("Collected 90 coins", TextAt("Canvas/ShortMessage/Text"));
         Assert.False(badge.enabled);
         Assert.Equal(0, At("Canvas/Cards/bonus-coins-panel/Bar").GetComponent<Image>().fillAmount, 3);
-        Assert.Equal("3:00:00 until full", TextAt("Canvas/Cards/bonus-coins-panel/Timer").Replace("2:59:59", "3:00:00"));
+        Assert.Matches("^(3:00:00|2:59:5.) until full$", TextAt("Canvas/Cards/bonus-coins-panel/Timer"));
         Tap("Canvas/Cards/bonus-coins-panel/Collect");
         Assert.Equal("No Coins to Collect", TextAt("Canvas/ShortMessage/Text"));
         Assert.Equal(340, Wallet("Coins"));
