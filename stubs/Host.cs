@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public static class Host
     {
-        public const float FrameTime = 1f / 60;
+        const float FrameTime = 1f / 60;
 
         public static void LoadScene(string file) => Prefabs.LoadScene(File.ReadAllText(file));
         public static GameObject[] Roots() => GameObject.roots.Select(r => r.gameObject).ToArray();

@@ -21,7 +21,7 @@ namespace UnityEngine.Purchasing
     public interface IExtensionProvider { }
     public interface IPurchasingModule { }
     public enum InitializationFailureReason { PurchasingUnavailable }
-    public enum PurchaseProcessingResult { Complete, Pending }
+    public enum PurchaseProcessingResult { Complete }
     public enum PurchaseFailureReason { PaymentDeclined }
 
     public class Product

@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class ScratchCardManager : MonoBehaviour
 {
-    public enum ScratchCardRenderType { MeshRenderer, SpriteRenderer, CanvasRenderer }
+    public enum ScratchCardRenderType { CanvasRenderer }
 
     public ScratchCardRenderType RenderType;
     public GameObject ImageCard;

@@ -8,7 +8,7 @@ using UnityEngine;
 public class iTween
 {
     public enum EaseType { linear, easeInSine, easeOutSine, easeInCubic, easeOutCubic, easeInOutQuad }
-    public enum LoopType { none, loop, pingPong }
+    public enum LoopType { loop, pingPong }
 
     public static Hashtable Hash(params object[] args)
     {
