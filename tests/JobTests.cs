@@ -88,6 +88,7 @@ public class JobTests : Game
     {
         Buy("bootycove");
         Assert.True(Host.Scratch("Canvas/bootycove(Clone)/Panel"));
+        Assert.Equal(new[] { 1f, 0f }, At("Canvas/ScratchCards").GetComponentsInChildren<EraseProgress>().Select(e => e.GetProgress()));
         Assert.True(At("Canvas/Bottom/CheckButton").activeSelf);
         Assert.StartsWith("scratch", At("Sounds/ScratchingAudioSource").GetComponent<AudioSource>().clip.name);
         ScratchCard();

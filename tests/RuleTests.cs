@@ -106,6 +106,8 @@ public class RuleTests : Game
                 foreach (var bonus in bonuses) seen.Add(bonus.panelType + " " + CheckBonus(bonus, card));
                 Assert.Equal(card.GetBasePrize(), panels.Sum(p => Field<int>(p, "prize")));
                 Assert.Equal(card.GetPrize(), card.GetBasePrize() + bonuses.Sum(b => Field<int>(b, "prize")));
+                if (i == 0) ScratchCard(); else Player.CheckCard();
+                Assert.Null(At("Canvas/Bottom/CheckButton"));
             }
         Player.LoadCard("Cards/luckycoins", true, 1234, 0);
         Assert.Equal("1234", Texts(Field<Transform>(Player.ActiveCard.GetComponentInChildren<FCBonusPanel>(), "symbolContainer")).Single());
