@@ -46,6 +46,7 @@ public class JobTests : Game
         Assert.NotNull(At("Canvas/PopupMask"));
         Tap("Canvas/PreviewCardPopup/Close");
         Assert.Null(At("Canvas/PreviewCardPopup"));
+        Assert.Null(At("Canvas/PopupMask"));
     }
 
     [Fact]
