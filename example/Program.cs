@@ -9,21 +9,32 @@ using UnityEngine.UI;
 PlayerPrefs.Open("PlayerPrefs.txt");
 Host.LoadScene(Path.Combine(AppContext.BaseDirectory, "Scene.json"));
 Host.Run(1);
-for (string line; (line = Console.ReadLine()) != null;)
+for (string line; (line = Console.ReadLine()?.Trim()) != null && line != "quit";)
 {
-    var words = line.Trim().Split(' ', 2);
+    var words = line.Split(' ', 2);
     var path = words.Length > 1 ? words[1] : "";
-    if (words[0] == "quit") break;
-    if (words[0] == "show")
-        foreach (var root in Host.Roots()) Show(root.transform, root.name);
-    else if (words[0] == "wait" && float.TryParse(path, CultureInfo.InvariantCulture, out var seconds))
-        Host.Run(seconds);
-    else if (words[0] == "click" ? !Host.Tap(path) : words[0] == "scratch" ? !Host.Scratch(path) : words[0] != "wait")
+    bool done = true;
+    switch (words[0])
     {
-        Console.WriteLine(words[0] is "click" or "scratch" ? "Nothing to " + words[0] + " at " + path : "Commands: show, click PATH, scratch PATH, wait SECONDS, quit");
-        continue;
+        case "show":
+            foreach (var root in Host.Roots()) Show(root.transform, root.name);
+            break;
+        case "click":
+            done = Host.Tap(path);
+            break;
+        case "scratch":
+            done = Host.Scratch(path);
+            break;
+        case "wait":
+            done = float.TryParse(path, CultureInfo.InvariantCulture, out var seconds);
+            if (done) Host.Run(seconds);
+            break;
+        default:
+            done = false;
+            break;
     }
-    Host.Run(1);
+    if (done) Host.Run(1);
+    else Console.WriteLine("Can't do \"" + line + "\" (commands: show, click PATH, scratch PATH, wait SECONDS, quit)");
 }
 PlayerPrefs.Save();
 
