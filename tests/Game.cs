@@ -26,6 +26,7 @@ public abstract class Game
     protected static int Wallet(string what) => PlayerPrefs.GetInt("Player" + what);
     protected static GameObject At(string path) => GameObject.Find(path);
     protected static string TextAt(string path) => At(path).GetComponent<Text>().text;
+    protected static int Money(string text) => int.Parse(text.TrimStart('$'));
 
     protected static void Tap(string path, float seconds = 1)
     {

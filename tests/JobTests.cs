@@ -112,7 +112,7 @@ public class JobTests : Game
         Assert.NotNull(At("Canvas/LevelUpPopup/NewCardsAtLevel"));
         Assert.All(Player.ActiveCard.GetComponentsInChildren<FCPanel>(), p => Assert.False(p.GetComponent<Image>().enabled));
         var winners = Player.ActiveCard.GetComponentsInChildren<GeneratedSymbol>().Where(s => s.IsWinner).ToList();
-        Assert.Equal(prize, winners.Sum(s => int.Parse(s.GetComponent<Text>().text.TrimStart('$'))) / 3);
+        Assert.Equal(prize, winners.Sum(s => Money(s.GetComponent<Text>().text)) / 3);
         Assert.All(winners, s => Assert.Equal(34f / 255, s.GetComponent<Image>().color.g));
         Assert.Equal("You won $" + prize, TextAt("Canvas/ShortMessage/Text"));
         Assert.StartsWith("win-", At("Sounds/FeedbackAudioSource").GetComponent<AudioSource>().clip.name);

@@ -13,7 +13,6 @@ public class RuleTests : Game
 
     static T Field<T>(object o, string name) => (T)o.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(o);
     static List<string> Texts(Transform container) => container.Cast<Transform>().Select(t => t.GetComponent<Text>().text).ToList();
-    static int Money(string text) => int.Parse(text.TrimStart('$'));
     static int Count(List<string> texts, string text) => texts.Count(t => t == text);
 
     // Checks what a panel shows against its prize and returns whether it won.
