@@ -186,6 +186,7 @@ namespace UnityEngine
         {
             public MonoBehaviour owner;
             public IEnumerator body;
+            public string method;
             public int frame;
             public float wakeAt;
         }
@@ -204,10 +205,11 @@ namespace UnityEngine
         // A method that returns void just runs, as in Unity.
         public void StartCoroutine(string methodName)
         {
-            if (Call(methodName) is IEnumerator routine) StartCoroutine(routine);
+            if (Call(methodName) is IEnumerator routine) Step(new Routine { owner = this, body = routine, method = methodName });
         }
 
         public void StopCoroutine(IEnumerator routine) => routines.RemoveAll(r => r.body == routine);
+        public void StopCoroutine(string methodName) => routines.RemoveAll(r => r.owner == this && r.method == methodName);
 
         internal static void Step(Routine r)
         {

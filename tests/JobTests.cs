@@ -67,6 +67,17 @@ public class JobTests : Game
         Assert.True(Player.ActiveCard == null);
         Assert.Equal("Not Enough Coins", TextAt("Canvas/ShortMessage/Text"));
         Assert.Equal(5, Wallet("Coins"));
+
+        // A prize that the denominations can't make up within the card's two panels
+        Returning(100000, 0, FCLevels.getMinExp(6));
+        Resources.Load<GameObject>("Cards/cashmoney").GetComponent<FCScratchCardDesign>().Prizes.ForEach(p => { p.MinScore = 0; p.Value = 300; });
+        for (int i = 0; i < 6; i++)
+        {
+            int coins = Wallet("Coins");
+            Player.BuyCard("Cards/cashmoney", 200);
+            Assert.Equal(300, Card.GetBasePrize());
+            Assert.Equal(coins - 200 + Card.GetPrize(), Wallet("Coins"));
+        }
     }
 
     [Fact]
@@ -259,6 +270,12 @@ public class JobTests : Game
         Assert.Equal(1, popup.GetComponent<Image>().color.a);
         Tap("Canvas/Popup/PopupButton");
         Assert.Null(At("Canvas/Popup"));
+
+        popup.ShowPopup("Welcome", "Scratch to win", "OK");
+        Tap("Canvas/Popup/PopupButton", 0);
+        popup.ShowPopup("Level up", "New cards", "OK");
+        Host.Run(1);
+        Assert.Equal("Level up", TextAt("Canvas/Popup/PopupTitle"));
     }
 
     [Fact]

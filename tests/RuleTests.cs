@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -120,6 +121,10 @@ public class RuleTests : Game
     [Fact]
     public void ALuckyCardScoresAtLeast095()
     {
+        UnityEngine.Random.InitState(7416653); // the card's first roll rounds to zero
+        Player.SetLucky(true);
+        Assert.True(Task.Run(() => Player.LoadCard("Cards/bootycove")).Wait(5000), "the lucky score never reached one half");
+        Assert.InRange(Card.GetScore(), 0.95f, 1f);
         for (int i = 0; i < 200; i++)
         {
             Player.SetLucky(true);

@@ -30,6 +30,7 @@ public class Popup : MonoBehaviour {
     // This function shows the popup with the given information
     public void ShowPopup(string title, string description, string button) {
         gameObject.SetActive(true);
+        StopCoroutine("PopupAnimationHide");
         titleText.text = title;
         descriptionText.text = description;
         buttonText.text = button;

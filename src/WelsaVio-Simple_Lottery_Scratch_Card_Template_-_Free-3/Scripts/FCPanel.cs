@@ -232,7 +232,7 @@ public class FCPanel : MonoBehaviour
 					// ************
 					// Winning Symbol Fill
 					// ************
-					FCSymbol winningSymbol = new FCSymbol ();
+					FCSymbol winningSymbol = null;
 
 
 					// ************
@@ -689,7 +689,7 @@ public class FCPanel : MonoBehaviour
 	{
 
 		List<int> returnList = new List<int>();
-		if (Random.Range(0.0f, 1.0f) > 0.5f) {
+		if (prizeSplitAmongSymbols.Count > 0 && Random.Range(0.0f, 1.0f) > 0.5f) {
 			returnList = prizeSplitAmongSymbols[Random.Range(0, prizeSplitAmongSymbols.Count)];
 		}
 		else {
@@ -715,7 +715,7 @@ public class FCPanel : MonoBehaviour
 	private List<int> GetPrizeSplitAmongSubPanels()
 	{
 		List<int> returnList = new List<int>();
-		if (Random.Range(0.0f, 1.0f) > 0.5f) {
+		if (prizeSplitAmongSubPanels.Count > 0 && Random.Range(0.0f, 1.0f) > 0.5f) {
 			returnList = prizeSplitAmongSubPanels[Random.Range(0, prizeSplitAmongSubPanels.Count)];
 		}
 		else {
@@ -777,7 +777,7 @@ public class FCPanel : MonoBehaviour
 		if (sum > goal)
 			return;
 
-		if (coins.Count > NumberOfSymbols)
+		if (coins.Count > subPanels.Length)
 			return;
 
 		foreach (int amount in amounts)

@@ -98,7 +98,7 @@ public class FCScratchCardDesign : MonoBehaviour
 	public List<int> GetBasePrizeSplitAmongPanels()
 	{
 		List<int> returnList = new List<int>();
-		if (Random.Range(0.0f, 1.0f) > 0.5f) {
+		if (prizeSplitAmongPanels.Count > 0 && Random.Range(0.0f, 1.0f) > 0.5f) {
 			returnList = prizeSplitAmongPanels[Random.Range(0, prizeSplitAmongPanels.Count)];
 		}
 		else {
@@ -173,7 +173,7 @@ public class FCScratchCardDesign : MonoBehaviour
 		if(player.IsLucky () == true) {
 			
 			while(score < 0.5f) {
-				score *= 2;
+				score = score > 0 ? score * 2 : 0.5f;
 			}
 
 			score = (score + 9) / 10.0f;

@@ -879,10 +879,10 @@ public class Player : MonoBehaviour
 	}
 
 	public void Fanfare() {
-		StopCoroutine(StopFanfare());
+		StopCoroutine("StopFanfare");
 		Confetti.SetActive(true);
 		Confetti.GetComponent<ParticleSystem>().Play();
-		StartCoroutine(StopFanfare());
+		StartCoroutine("StopFanfare");
 	}
 
 	IEnumerator StopFanfare() {
