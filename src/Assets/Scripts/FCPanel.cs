@@ -832,7 +832,7 @@ public class FCPanel : MonoBehaviour
 		for (int i = 0; i < generatedSymbols.Count; i++)
 		{
 			// Create the game object inside this panel and set parent to container of symbols
-			GameObject symbol = (GameObject)Instantiate(generatedSymbols[i].Symbol);
+			GameObject symbol = Instantiate(generatedSymbols[i].Symbol);
 
 			// Set the 'IsWinner' flag so we can check on the status of the symbol during scratch off
 			GeneratedSymbol generatedSymbol = symbol.GetComponent<GeneratedSymbol>();
@@ -848,7 +848,7 @@ public class FCPanel : MonoBehaviour
 			if(prizePerSymbol && generatedPrizeSymbols.Count > i)
 			{
 				// Create the prize symbol shown under this symbol
-				GameObject prizeSymbolObject = (GameObject)Instantiate(generatedPrizeSymbols[i].Symbol);
+				GameObject prizeSymbolObject = Instantiate(generatedPrizeSymbols[i].Symbol);
 
 				prizeSymbolObject.transform.SetParent(symbol.transform.Find("prize"));
 				prizeSymbolObject.transform.localScale = Vector3.one;
@@ -874,7 +874,7 @@ public class FCPanel : MonoBehaviour
 				for (int j = 0; j < subPanels[i].generatedSymbols.Count; j++)
 				{
 					// Create the physical symbol
-					GameObject symbol = (GameObject)Instantiate(subPanels[i].generatedSymbols[j].Symbol);
+					GameObject symbol = Instantiate(subPanels[i].generatedSymbols[j].Symbol);
 
 					// Mark the symbol as a winner if the sub panel has a prize
 					GeneratedSymbol generatedSymbol = symbol.GetComponent<GeneratedSymbol>();
@@ -891,7 +891,7 @@ public class FCPanel : MonoBehaviour
 				for (int j = 0; j < subPanels[i].generatedPrizeSymbols.Count; j++)
 				{
 					// Create the prize symbol
-					GameObject symbol = (GameObject)Instantiate(subPanels[i].generatedPrizeSymbols[j].Symbol);
+					GameObject symbol = Instantiate(subPanels[i].generatedPrizeSymbols[j].Symbol);
 					symbol.transform.SetParent(subPanels[i].prizeContainer);
 					symbol.transform.localScale = Vector3.one;
 				}
@@ -905,7 +905,7 @@ public class FCPanel : MonoBehaviour
 			for (int i = 0; i < generatedPrizeSymbols.Count; i++)
 			{
 				// Generate the panels
-				GameObject symbol = (GameObject)Instantiate(generatedPrizeSymbols[i].Symbol);
+				GameObject symbol = Instantiate(generatedPrizeSymbols[i].Symbol);
 				symbol.transform.SetParent(prizeContainer);
 				symbol.transform.localScale = Vector3.one;
 			}
@@ -914,7 +914,7 @@ public class FCPanel : MonoBehaviour
 		for (int i = 0; i < generatedWinningSymbols.Count; i++)
 		{
 			// Generate the panels
-			GameObject symbol = (GameObject)Instantiate(generatedWinningSymbols[i].Symbol);
+			GameObject symbol = Instantiate(generatedWinningSymbols[i].Symbol);
 			symbol.transform.SetParent(winningSymbolContainer);
 			symbol.transform.localScale = Vector3.one;
 		}

@@ -378,7 +378,7 @@ public class Player : MonoBehaviour
 			scratchManager.MainCamera = mainCamera;
 			scratchManager.ScratchSurfaceSprite = panel.ScratchableImage;
 
-			GameObject instantiatedScratchCard = Instantiate(currentCard) as GameObject;
+			GameObject instantiatedScratchCard = Instantiate(currentCard);
 
 			ActivePanels.Add(instantiatedScratchCard);
 
@@ -415,7 +415,7 @@ public class Player : MonoBehaviour
 			scratchManager.MainCamera = mainCamera;
 			scratchManager.ScratchSurfaceSprite = panel.ScratchableImage;
 
-			GameObject instantiatedScratchCard = Instantiate(currentCard) as GameObject;
+			GameObject instantiatedScratchCard = Instantiate(currentCard);
 
 			ActivePanels.Add(instantiatedScratchCard);
 
@@ -639,7 +639,7 @@ public class Player : MonoBehaviour
 		int lastCollectedTime = PlayerPrefs.GetInt("LastCollectedCoins", 0);
 		int secondsSinceLastCollected = Epoch.Current() - lastCollectedTime;
 
-		int refillsAvailable = (int) (secondsSinceLastCollected/secondsBetweenCollection);
+		int refillsAvailable = secondsSinceLastCollected/secondsBetweenCollection;
 		if(refillsAvailable > 0) {
 			int secondsIntoCurrentRefill = secondsSinceLastCollected%secondsBetweenCollection;
 

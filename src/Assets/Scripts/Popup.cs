@@ -50,7 +50,7 @@ public class Popup : MonoBehaviour {
 
     // This function animates the popup into view
     private void PopupAnimation() {
-        Color transparent = new Color((1f), (1f), (1f), 0f);
+        Color transparent = new Color(1f, 1f, 1f, 0f);
         titleText.color = transparent;
         backgroundImage.color = transparent;
         descriptionText.color = transparent;
@@ -62,8 +62,8 @@ public class Popup : MonoBehaviour {
     
     // This function changes the colors of the popup
     private void PopupAnimationColor(float value) {
-        Color yellowWithAlpha = new Color((232f / 255f), (214f / 255f), (116f / 255f), value);
-        Color whiteWithAlpha = new Color((1f), (1f), (1f), value);
+        Color yellowWithAlpha = new Color(232f / 255f, 214f / 255f, 116f / 255f, value);
+        Color whiteWithAlpha = new Color(1f, 1f, 1f, value);
         backgroundImage.color = whiteWithAlpha;
         titleText.color = yellowWithAlpha;
         descriptionText.color = whiteWithAlpha;

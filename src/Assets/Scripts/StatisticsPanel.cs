@@ -24,7 +24,7 @@ public class StatisticsPanel : MonoBehaviour {
     void Start() {
         foreach (string stat in statistics) {
             Transform statTransform = transform.Find("Stats/" + stat);
-            if ((bool)statTransform){
+            if (statTransform){
                 GameObject statGameObject = statTransform.gameObject;
                 if (statGameObject != null) {
                     Transform statValueTransform = statGameObject.transform.Find("StatValue");

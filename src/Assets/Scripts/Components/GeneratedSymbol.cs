@@ -17,7 +17,7 @@ public class GeneratedSymbol : MonoBehaviour
 
     public void Highlight() {
         var image = gameObject.GetComponent<Image>();
-        image.color = new Color(((float) 0), ((float) 34) / 255, ((float) 255) / 255);
+        image.color = new Color(0f, 34f / 255, 255f / 255);
         // Scale the symbol
         iTween.ScaleBy(gameObject, iTween.Hash( 
             "loopType", iTween.LoopType.pingPong,
