@@ -18,11 +18,10 @@ public static class FCLevels {
 
     // Get exp needed to reach the next level
     public static int getMinExp(int level) {
-        float levelFloat = level;
         if(level == 1) {
             return 0;
         }
-        return (int)(Mathf.Floor(18.54102f * Mathf.Pow(2, levelFloat - 1)))*10-200;
+        return (int)(Mathf.Floor(18.54102f * Mathf.Pow(2, level - 1)))*10-200;
     }
 
     // Get new cards to unlock at a specific level

@@ -218,8 +218,7 @@ public class FCPanel : MonoBehaviour
 
 					if (prizeContainer)													// if we are using a prize container for scratch off area...
 					{
-						FCSymbol temporaryPrizeFCSymbol = GetRandomPrizeDenominationSymbol();	// if no prize for symbol we need to generate a prize
-						generatedPrizeSymbols.Add(temporaryPrizeFCSymbol);
+						generatedPrizeSymbols.Add(GetRandomPrizeDenominationSymbol());	// if no prize for symbol we need to generate a prize
 					}
 				}
 

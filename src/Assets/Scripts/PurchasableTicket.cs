@@ -9,8 +9,4 @@ public class PurchasableTicket : MonoBehaviour
     public int TopPrize;
     public string PreviewImage;
     public int MinimumLevel; // Level needed to purchase card. Currently not being used.
-
-    public PurchasableTicket()
-    {
-    }
 }

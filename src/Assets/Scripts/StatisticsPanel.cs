@@ -9,16 +9,15 @@ public class StatisticsPanel : MonoBehaviour {
     List<string> statistics;
 
     public StatisticsPanel() {
-        var result = new List<string>();
-        result.Add("PlayerCardsScratched");
-        result.Add("PlayerLuckyCardsScratched");
-        result.Add("PlayerCoinsSpent");
-        result.Add("PlayerCharmsSpent");
-        result.Add("PlayerTotalAmountWon");
-        result.Add("PlayerHighestAmountWon");
-        result.Add("PlayerCurrentWinningStreak");
-        result.Add("PlayerHighestWinningStreak");
-        statistics = result;
+        statistics = new List<string>();
+        statistics.Add("PlayerCardsScratched");
+        statistics.Add("PlayerLuckyCardsScratched");
+        statistics.Add("PlayerCoinsSpent");
+        statistics.Add("PlayerCharmsSpent");
+        statistics.Add("PlayerTotalAmountWon");
+        statistics.Add("PlayerHighestAmountWon");
+        statistics.Add("PlayerCurrentWinningStreak");
+        statistics.Add("PlayerHighestWinningStreak");
     }
 
     void Start() {

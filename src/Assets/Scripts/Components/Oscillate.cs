@@ -2,10 +2,6 @@ using UnityEngine;
 
 public class Oscillate : MonoBehaviour
 {
-    public Oscillate()
-    {
-    }
-
     void Start() {
         iTween.ScaleBy(gameObject, iTween.Hash(
             "loopType", iTween.LoopType.pingPong,
