@@ -93,14 +93,14 @@ public class PlayerIAPManager : MonoBehaviour, IStoreListener
     
     private void LoadRedEnvelope(string resourceName)
     {
-        GameObject redEnvelopePrefab = Instantiate(Resources.Load(resourceName, typeof(GameObject))) as GameObject;
-        redEnvelopePrefab.name = "RedEnvelope";
+        GameObject redEnvelope = Instantiate(Resources.Load(resourceName, typeof(GameObject))) as GameObject;
+        redEnvelope.name = "RedEnvelope";
 
         // Set Up Red Envelope in the right place
-        Transform redEnvelopePrefabTransform = redEnvelopePrefab.transform;
-        redEnvelopePrefabTransform.SetParent(Player.canvas.transform);
-        redEnvelopePrefabTransform.localPosition = Vector3.zero;
-        redEnvelopePrefabTransform.localScale = Vector3.one;
-        redEnvelopePrefabTransform.SetAsLastSibling();
+        Transform redEnvelopeTransform = redEnvelope.transform;
+        redEnvelopeTransform.SetParent(Player.canvas.transform);
+        redEnvelopeTransform.localPosition = Vector3.zero;
+        redEnvelopeTransform.localScale = Vector3.one;
+        redEnvelopeTransform.SetAsLastSibling();
     }
 }
